@@ -1,5 +1,6 @@
 using System;
-using System.Net.Sockets;
+using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Threading;
 using Spectre.Console;
@@ -14,17 +15,9 @@ namespace m_indicator.Tests
         {
             new Thread(() => Assembly.Load("TrainApi").EntryPoint.Invoke(null, new object[] { new[] { "http://localhost:5057/" } })) { IsBackground = true }.Start();
             Environment.SetEnvironmentVariable("M_INDICATOR_API", "http://localhost:5057/api_train.php");
-            while(true)
+            while(!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(endpoint => endpoint.Port == 5057))
             {
-                try
-                {
-                    new TcpClient("localhost", 5057).Dispose();
-                    break;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
+                Thread.Sleep(100);
             }
         }
 

@@ -21,12 +21,11 @@ namespace TrainApi
             {
                 var context = listener.GetContext();
                 var query = context.Request.QueryString;
-                var trains = timetable.Where(train => string.Equals(train[1], query["from_station"], StringComparison.OrdinalIgnoreCase) && string.Equals(train[2], query["to_station"], StringComparison.OrdinalIgnoreCase))
+                var trains = timetable.Where(train => train[1].Equals(query["from_station"], StringComparison.OrdinalIgnoreCase) && train[2].Equals(query["to_station"], StringComparison.OrdinalIgnoreCase))
                     .Select(train => new { train_number = train[0], from_station = train[1], to_station = train[2], timings = train[3] }).ToArray();
                 var body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { all_trains = trains }));
                 context.Response.StatusCode = trains.Length > 0 ? 200 : 404;
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                context.Response.Close(body, false);
             }
         }
     }
