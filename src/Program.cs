@@ -21,8 +21,8 @@ namespace m_indicator
                 try
                 {
                     WebClient wc = new WebClient();
-                    var html = wc.DownloadString(apiurl);
-                    dynamic get = JsonConvert.DeserializeObject<object>(html);
+                    var json = wc.DownloadString(apiurl);
+                    dynamic response = JsonConvert.DeserializeObject<object>(json);
                     AnsiConsole.WriteLine();
                     AnsiConsole.Markup($"[underline red]Train Details[/]");
                     AnsiConsole.WriteLine();
@@ -30,9 +30,9 @@ namespace m_indicator
                     table.AddColumns(new string[] { "Train No", "FROM", "TO", "Timings" });
 
 
-                    for (int i = 0; get.all_trains.Count > i; i++)
+                    for (int i = 0; response.all_trains.Count > i; i++)
                     {
-                        string[] row = { $"[bold][blue]" + get.all_trains[i].train_number + "[/][/]", $"[yellow]" + get.all_trains[i].from_station + "[/]", $"[yellow]" + get.all_trains[i].to_station + "[/]", $"[white]" + get.all_trains[i].timings + "[/]" };
+                        string[] row = { $"[bold][blue]" + response.all_trains[i].train_number + "[/][/]", $"[yellow]" + response.all_trains[i].from_station + "[/]", $"[yellow]" + response.all_trains[i].to_station + "[/]", $"[white]" + response.all_trains[i].timings + "[/]" };
                         table.AddRow(row);
 
                     }
