@@ -16,7 +16,7 @@ namespace m_indicator
                 string frm = AnsiConsole.Ask<string>($"What's your [red]train station[/] sir?");
                 string to = AnsiConsole.Ask<string>($"What's your [red]destination station[/] sir?");
 
-                var apiurl = (Environment.GetEnvironmentVariable("M_INDICATOR_API") ?? "https://dnsinfotech.com/api_train.php") + "?from_station=" + frm + "&to_station=" + to + "";
+                var apiurl = (Environment.GetEnvironmentVariable("M_INDICATOR_API") ?? "https://dnsinfotech.com/api_train.php") + "?from_station=" + frm + "&to_station=" + to;
 
                 try
                 {
